@@ -1,0 +1,10 @@
+namespace Microsoft.CodeAnalysis
+{
+    /// <summary>
+    /// Marks a type as defined inside this assembly for compiler use.
+    /// </summary>
+    internal sealed class EmbeddedAttribute : System.Attribute
+    {
+        public EmbeddedAttribute() { }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Microsoft.CodeAnalysis
+{
+    /// <summary>
+    /// Internal marker in the Microsoft.CodeAnalysis namespace. It declares no members or usage
+    /// restrictions.
+    /// </summary>
+    internal sealed class EmbeddedAttribute : System.Attribute { }
+}
