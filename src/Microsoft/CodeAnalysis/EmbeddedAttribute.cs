@@ -4,5 +4,5 @@ namespace Microsoft.CodeAnalysis
     /// Internal marker in the Microsoft.CodeAnalysis namespace. It declares no members or usage
     /// restrictions.
     /// </summary>
-    internal sealed class EmbeddedAttribute : System.Attribute { }
+    internal sealed partial class EmbeddedAttribute : System.Attribute { }
 }

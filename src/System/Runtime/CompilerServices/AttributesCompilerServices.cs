@@ -40,5 +40,5 @@ namespace Microsoft.CodeAnalysis
     /// <summary>
     /// Marker the compiler uses to tag attributes defined inside this assembly.
     /// </summary>
-    sealed class EmbeddedAttribute : Attribute { }
+    sealed partial class EmbeddedAttribute : Attribute { }
 }

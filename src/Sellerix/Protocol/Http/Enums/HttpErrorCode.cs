@@ -7,7 +7,8 @@ namespace Sellerix.Protocol.Http.Enums
     public enum HttpErrorCode
     {
         InvalidRequestHeaders = 32668,
-        InvalidRequestModel = 32667
+        InvalidRequestModel = 32667,
+        BadCode = 32666
     }
 
 }

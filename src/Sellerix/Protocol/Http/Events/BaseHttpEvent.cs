@@ -44,7 +44,7 @@ namespace Sellerix.Protocol.Http.Events
         {
             // Casts both arguments to this handler's types, so a mismatched response or DTO fails
             // here instead of deeper in processing.
-            return ProcessResponse<TEventData>((T)dataContract, (TR1)changePropertiesDTO);
+            return base.ProcessResponse<TEventData>((T)dataContract, (TR1)changePropertiesDTO);
         }
     }
 }

@@ -1,7 +1,6 @@
 using Sellerix.Protocol.Http.Enums;
 using Sellerix.Protocol.Http.Operations;
 using Sellerix.Protocol.RequestAndResponse;
-using Sellerix.Protocol.Security;
 using Sellerix.Types.Interfaces;
 
 namespace Sellerix.Protocol.Http.Interfaces

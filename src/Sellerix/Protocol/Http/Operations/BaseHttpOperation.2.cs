@@ -1,13 +1,11 @@
 using Sellerix.Logger;
 using Sellerix.Protocol.RequestAndResponse;
-using Sellerix.Protocol.Security;
 using Sellerix.Types.Interfaces;
 using System;
 using System.Collections.Generic;
 using Sellerix.Extensions;
 using Sellerix.Protocol.Http.Enums;
 using Sellerix.Protocol.Http.RequestAndResponse;
-using CustomOperation =  Sellerix.Protocol.CustomOperations.BaseOperation;
 using Sellerix.Protocol.Http.Interfaces;
 
 namespace Sellerix.Protocol.Http.Operations

@@ -125,7 +125,7 @@ namespace Sellerix.Protocol.Http.Server
 
             if (!IsValidHeaders(operation, requestHeaders, serverPeer, logger))
             {
-                return ErrorResponse(operationCode, Enums.HttpErrorCode.BadRequestParameters, "RequestHeaders validation failed", serverPeer.Id);
+                return ErrorResponse(operationCode, Enums.HttpErrorCode.InvalidRequestHeaders, "RequestHeaders validation failed", serverPeer.Id);
             }
 
             var response = OnOperationRequest(operation, bytes, serverPeer, logger);
@@ -151,7 +151,7 @@ namespace Sellerix.Protocol.Http.Server
 
             if (!IsValidHeaders(baseOperation, requestHeaders, serverPeer, logger))
             {
-                return ErrorResponse(operationCode, Enums.HttpErrorCode.BadRequestParameters, "RequestHeaders validation failed", serverPeer.Id);
+                return ErrorResponse(operationCode, Enums.HttpErrorCode.InvalidRequestHeaders, "RequestHeaders validation failed", serverPeer.Id);
             }
 
             // Headers are updated after the await, so they reflect peer state after the handler

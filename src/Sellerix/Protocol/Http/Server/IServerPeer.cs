@@ -6,7 +6,7 @@ namespace Sellerix.Protocol.Http.Server
     /// Peer-side checks for the request headers X, X-APP-ID and X-APP-V, plus the value to send
     /// back as X.
     /// </summary>
-    public interface IServerPeer : IPeer
+    public interface IServerPeer : Operations.IServerPeer
     {
         bool IsValidHeaderX(string value);
         bool IsValidAppId(string value);
