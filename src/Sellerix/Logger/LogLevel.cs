@@ -1,0 +1,8 @@
+namespace Sellerix.Logger
+{
+    public enum LogLevel
+    {
+        Debug,
+        Error
+    }
+}

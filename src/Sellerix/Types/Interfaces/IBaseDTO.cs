@@ -1,0 +1,9 @@
+namespace Sellerix.Types.Interfaces
+{
+    /// <summary>
+    /// Marker for every data contract that is sent between peers.
+    /// </summary>
+    public interface IBaseDTO
+    {
+    }
+}
