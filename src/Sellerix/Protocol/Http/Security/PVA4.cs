@@ -11,7 +11,7 @@ namespace Sellerix.Protocol.Http.Security
     {
         public static byte[] Hash(byte[] data)
         {
-            var sha256 = SHA256.Create();
+            using var sha256 = SHA256.Create();
             var sha256Buffer = sha256.ComputeHash(data);
             return sha256Buffer;
         }
@@ -22,7 +22,7 @@ namespace Sellerix.Protocol.Http.Security
         /// </summary>
         private static byte[] HmacSHA256(string data, byte[] key)
         {
-            var hmacsha256 = new HMACSHA256(key);
+            using var hmacsha256 = new HMACSHA256(key);
             var buffer = hmacsha256.ComputeHash(data.GetUTF8Bytes());
             return buffer;
         }
