@@ -54,7 +54,7 @@ namespace Sellerix.Protocol.Http.Operations
         {
             // The region is fixed to "api", the app version is used as the service, and the app
             // key is used as the secret, so a version change gives a new signing key.
-            return PVA4.GetSignature(date, HttpMethod.ToString(), canonicalUri, canonicalHeaders, Constants.SignedHeaders, hashedRequestPayload, "PVA4-HMAC-SHA256", "api", configurations.AppVersion, configurations.AppKey);
+            return PVA4.GetSignature(date, HttpMethod.ToString(), canonicalUri, canonicalHeaders, Constants.SignedHeaders, hashedRequestPayload, Constants.Algorithm, "api", configurations.AppVersion, configurations.AppKey);
         }
 
         protected virtual void OnResponseInner(TResponse response, TSession sessionPersistence)
@@ -87,7 +87,7 @@ namespace Sellerix.Protocol.Http.Operations
 
                 switch (requiredHeader)
                 {
-                    case "X":
+                    case Constants.HeaderX:
                         if (!serverPeer.IsValidHeaderX(value))
                         {
                             InternalLog.Log.ByLevel(LogLevel.Error, "[{0}] '{1}' Header '{2}' is not valid with value '{3}'", Code, CodeName, requiredHeader, value);
@@ -95,7 +95,7 @@ namespace Sellerix.Protocol.Http.Operations
                         }
 
                         break;
-                    case "X-APP-ID":
+                    case Constants.HeaderX_APP_ID:
                         if (!serverPeer.IsValidAppId(value))
                         {
                             InternalLog.Log.ByLevel(LogLevel.Error, "[{0}] '{1}' Header '{2}' is not valid with value '{3}'", Code, CodeName, requiredHeader, value);
@@ -103,7 +103,7 @@ namespace Sellerix.Protocol.Http.Operations
                         }
 
                         break;
-                    case "X-APP-V":
+                    case Constants.HeaderX_APP_V:
                         if (!serverPeer.IsValidVersion(value))
                         {
                             InternalLog.Log.ByLevel(LogLevel.Error, "[{0}] '{1}' Header '{2}' is not valid with value '{3}'", Code, CodeName, requiredHeader, value);
@@ -231,9 +231,9 @@ namespace Sellerix.Protocol.Http.Operations
             {
                 switch (requiredHeader)
                 {
-                    case "X":
+                    case Constants.HeaderX:
                         // Add throws if "X" is listed twice in the required headers.
-                        headers.Add("X", serverPeer.UpdateHeaderX());
+                        headers.Add(Constants.HeaderX, serverPeer.UpdateHeaderX());
                         break;
                     default:
                         // Any other required header is logged and left out, so the response lacks

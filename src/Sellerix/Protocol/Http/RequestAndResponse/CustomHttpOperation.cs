@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using Sellerix.Protocol.Http.Helpers;
 using Sellerix.Protocol.RequestAndResponse;
 using Sellerix.Types.Interfaces;
 
@@ -46,17 +47,17 @@ namespace Sellerix.Protocol.Http.RequestAndResponse
 
         public void SetParameters<T>(T dataContract) where T : IBaseResponse
         {
-            AddTo(dataContract, 1);
+            AddTo(dataContract, Constants.ResponseParamKey);
         }
 
         public void SetBoxedParameters(IBaseResponse dataContract)
         {
-            AddBoxed(dataContract, 1);
+            AddBoxed(dataContract, Constants.ResponseParamKey);
         }
 
         public void AddToParameters<T>(T dataContract) where T : IBaseDTO
         {
-            AddTo(dataContract, 0);
+            AddTo(dataContract, Constants.ChangedPropertiesDTOParamKey);
         }
 
         /// <summary>
@@ -81,7 +82,7 @@ namespace Sellerix.Protocol.Http.RequestAndResponse
 
         public void AddBoxedToParameters(IBaseDTO dataContract)
         {
-            AddBoxed(dataContract, 0);
+            AddBoxed(dataContract, Constants.ChangedPropertiesDTOParamKey);
         }
 
         private void AddBoxed(IBaseDTO dataContract, byte key)
@@ -104,13 +105,13 @@ namespace Sellerix.Protocol.Http.RequestAndResponse
         [return: MaybeNull]
         public T GetResponseFromParameters<T>() where T : IBaseResponse
         {
-            return GetFromParameters<T>(1);
+            return GetFromParameters<T>(Constants.ResponseParamKey);
         }
 
         [return: MaybeNull]
         public T GetChangedFromParameters<T>() where T : IBaseDTO
         {
-            return GetFromParameters<T>(0);
+            return GetFromParameters<T>(Constants.ChangedPropertiesDTOParamKey);
         }
 
         /// <summary>

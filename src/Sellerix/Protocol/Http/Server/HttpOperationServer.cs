@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
+using Sellerix.Protocol.Http.Helpers;
 using Sellerix.Protocol.Http.Operations;
 using Sellerix.Protocol.Http.RequestAndResponse;
 using Sellerix.Protocol.RequestAndResponse;
@@ -60,7 +61,7 @@ namespace Sellerix.Protocol.Http.Server
                 // passes once it is non-empty.
                 switch (requiredHeader)
                 {
-                    case "X":
+                    case Constants.HeaderX:
                         if (!serverPeer.IsValidHeaderX(v))
                         {
                             if (logger.IsEnabled(LogLevel.Warning))
@@ -71,7 +72,7 @@ namespace Sellerix.Protocol.Http.Server
                         }
                         break;
 
-                    case "X-APP-ID":
+                    case Constants.HeaderX_APP_ID:
                         if (!serverPeer.IsValidAppId(v))
                         {
                             if (logger.IsEnabled(LogLevel.Warning))
@@ -82,7 +83,7 @@ namespace Sellerix.Protocol.Http.Server
                         }
                         break;
 
-                    case "X-APP-V":
+                    case Constants.HeaderX_APP_V:
                         if (!serverPeer.IsValidVersion(v))
                         {
                             if (logger.IsEnabled(LogLevel.Warning))
@@ -216,10 +217,10 @@ namespace Sellerix.Protocol.Http.Server
             {
                 // Only X can be produced. Other required names are logged and left out, so the
                 // result can hold fewer entries than were required.
-                if (responseHeader == "X")
+                if (responseHeader == Constants.HeaderX)
                 {
                     // UpdateHeaderX is called once per response. Add throws if X is listed twice.
-                    headers.Add("X", serverPeer.UpdateHeaderX());
+                    headers.Add(Constants.HeaderX, serverPeer.UpdateHeaderX());
                     continue;
                 }
 
