@@ -99,7 +99,7 @@ namespace Sellerix.Protocol.Http.RequestAndResponse
 
             // Serializes with the runtime type rather than the declared interface, so derived
             // fields are kept.
-            Parameters.Add(key, new List<byte>(Serializer.Serialize((object)dataContract, dataContract.GetType())));
+            Parameters.Add(key, new List<byte>(Serializer.Serialize(dataContract, dataContract.GetType())));
         }
 
         [return: MaybeNull]

@@ -43,7 +43,7 @@ namespace Sellerix.Protocol.Http.RequestAndResponse
         /// A ReturnCode of 0 is the default when none is given.
         /// </summary>
         public CustomHttpOperationResponse(byte operationCode, Dictionary<byte, List<byte>> parameters)
-            : this(operationCode, (short)0, parameters)
+            : this(operationCode, 0, parameters)
         {
         }
 

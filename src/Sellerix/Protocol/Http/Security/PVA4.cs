@@ -12,8 +12,7 @@ namespace Sellerix.Protocol.Http.Security
         public static byte[] Hash(byte[] data)
         {
             using var sha256 = SHA256.Create();
-            var sha256Buffer = sha256.ComputeHash(data);
-            return sha256Buffer;
+            return sha256.ComputeHash(data);
         }
 
         /// <summary>
@@ -23,8 +22,7 @@ namespace Sellerix.Protocol.Http.Security
         private static byte[] HmacSHA256(string data, byte[] key)
         {
             using var hmacsha256 = new HMACSHA256(key);
-            var buffer = hmacsha256.ComputeHash(data.GetUTF8Bytes());
-            return buffer;
+            return hmacsha256.ComputeHash(data.GetUTF8Bytes());
         }
 
         /// <summary>
@@ -41,9 +39,7 @@ namespace Sellerix.Protocol.Http.Security
             var kService = HmacSHA256(serviceName, kRegion);
             // The final stage always hashes the fixed text "pva4_request", which also ends the
             // credential scope.
-            var kSigning = HmacSHA256("pva4_request", kService);
-
-            return kSigning;
+            return HmacSHA256("pva4_request", kService);
         }
 
         /// <summary>
@@ -159,8 +155,7 @@ namespace Sellerix.Protocol.Http.Security
             // Step 4: Calculate the signature.
             var signingKey = GetSignatureKey(apiSecretKey, date.ToString("yyyyMMdd"), awsRegion, awsService);
             // The signature is the hex of an HMAC-SHA256, so it is always 64 characters.
-            var signature = Signature(stringToSign, signingKey);
-            return signature;
+            return Signature(stringToSign, signingKey);
         }
 
         public static string Signature(string stringToSign, byte[] signingKey)

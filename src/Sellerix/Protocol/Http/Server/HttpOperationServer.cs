@@ -179,12 +179,12 @@ namespace Sellerix.Protocol.Http.Server
             {
                 Logger.LogError(
                     @"[{0}] '{1}': userId={2}, code={3}|{4}, error=[{5}]",
-                    (object) operationCode,
-                    (object) operationCode,
+                    operationCode,
+                    operationCode,
                     userId,
-                    (object) c,
-                    (object) httpErrorCode,
-                    (object) message);
+                    c,
+                    httpErrorCode,
+                    message);
             }
 
             return response;
