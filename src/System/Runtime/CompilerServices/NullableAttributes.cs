@@ -10,9 +10,9 @@ namespace System.Runtime.CompilerServices
         /// ship these attributes; Flag and NullableFlags are declared in another part of the
         /// partial class.
         /// </summary>
-        public NullableContextAttribute(byte k)
+        public NullableContextAttribute(byte flag)
         {
-            Flag = k;
+            Flag = flag;
         }
     }
 
@@ -22,14 +22,14 @@ namespace System.Runtime.CompilerServices
         /// <summary>
         /// Single flag is stored as a one-element array so readers always see the array form.
         /// </summary>
-        public NullableAttribute(byte k)
+        public NullableAttribute(byte flag)
         {
-            NullableFlags = new[] { k };
+            NullableFlags = new[] { flag };
         }
 
-        public NullableAttribute(byte[] k)
+        public NullableAttribute(byte[] flags)
         {
-            NullableFlags = k;
+            NullableFlags = flags;
         }
     }
 }

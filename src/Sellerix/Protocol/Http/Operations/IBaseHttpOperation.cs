@@ -103,12 +103,12 @@ namespace Sellerix.Protocol.Http.Operations
     }
 
     /// <summary>
-    /// Delegate is used to synchronously process the request.
+    /// Delegate is used to asynchronously process the request.
     /// </summary>
     public delegate TR OperationRequestAsyncHandler<in T, out TR>(T request, Sellerix.Protocol.CustomOperations.IPeer peer);
 
     /// <summary>
-    /// Delegate is used to asynchronously process the request.
+    /// Delegate is used to synchronously process the request.
     /// </summary>
     public delegate TR OperationRequestHandler<in T, out TR, TR1>(T request, Sellerix.Protocol.CustomOperations.IPeer peer, out TR1 changePropertiesDTO);
 }

@@ -20,10 +20,10 @@ namespace Sellerix.Protocol.Http.Server
         public (byte[], bool) ProcessResponseWithTrackMissingEvent<TEventData>(TEventData eventData, TChangedDTO changePropertiesDto) where TEventData : IBaseResponse
         {
             // The flag comes straight from the event config. Serialization does not change it.
-            var (httpEventData, result) = base.ProcessResponse(eventData, changePropertiesDto);
+            var (httpEventData, trackMissedEvent) = base.ProcessResponse(eventData, changePropertiesDto);
             // Serializing by runtime type keeps members of a subclass in the bytes, not just the
             // static type's.
-            return (base.Serializer.Serialize(httpEventData, httpEventData.GetType()), result);
+            return (base.Serializer.Serialize(httpEventData, httpEventData.GetType()), trackMissedEvent);
         }
 
         public byte[] ProcessResponse<TEventData>(TEventData eventData, TChangedDTO changePropertiesDto) where TEventData : IBaseResponse

@@ -38,7 +38,7 @@ namespace Sellerix.Protocol.Http.Server
             {
                 // Key matching follows the dictionary's own comparer, so case sensitivity depends
                 // on how the caller built it.
-                if(!headers.TryGetValue(requiredHeader, out var v))
+                if(!headers.TryGetValue(requiredHeader, out var value))
                 {
                     if (logger.IsEnabled(LogLevel.Warning))
                     {
@@ -48,7 +48,7 @@ namespace Sellerix.Protocol.Http.Server
                 }
 
                 // A present but empty value counts as invalid, the same as a missing one.
-                if (string.IsNullOrEmpty(v))
+                if (string.IsNullOrEmpty(value))
                 {
                     if (logger.IsEnabled(LogLevel.Warning))
                     {
@@ -62,33 +62,33 @@ namespace Sellerix.Protocol.Http.Server
                 switch (requiredHeader)
                 {
                     case Constants.HeaderX:
-                        if (!serverPeer.IsValidHeaderX(v))
+                        if (!serverPeer.IsValidHeaderX(value))
                         {
                             if (logger.IsEnabled(LogLevel.Warning))
                             {
-                                logger.LogWarning("[{0}] '{1}' Header '{2}' is not valid with value '{3}'", operation.Code, operation.CodeName, requiredHeader, v);
+                                logger.LogWarning("[{0}] '{1}' Header '{2}' is not valid with value '{3}'", operation.Code, operation.CodeName, requiredHeader, value);
                             }
                             return false;
                         }
                         break;
 
                     case Constants.HeaderX_APP_ID:
-                        if (!serverPeer.IsValidAppId(v))
+                        if (!serverPeer.IsValidAppId(value))
                         {
                             if (logger.IsEnabled(LogLevel.Warning))
                             {
-                                logger.LogWarning("[{0}] '{1}' Header '{2}' is not valid with value '{3}'", operation.Code, operation.CodeName, requiredHeader, v);
+                                logger.LogWarning("[{0}] '{1}' Header '{2}' is not valid with value '{3}'", operation.Code, operation.CodeName, requiredHeader, value);
                             }
                             return false;
                         }
                         break;
 
                     case Constants.HeaderX_APP_V:
-                        if (!serverPeer.IsValidVersion(v))
+                        if (!serverPeer.IsValidVersion(value))
                         {
                             if (logger.IsEnabled(LogLevel.Warning))
                             {
-                                logger.LogWarning("[{0}] '{1}' Header '{2}' is not valid with value '{3}'", operation.Code, operation.CodeName, requiredHeader, v);
+                                logger.LogWarning("[{0}] '{1}' Header '{2}' is not valid with value '{3}'", operation.Code, operation.CodeName, requiredHeader, value);
                             }
                             return false;
                         }
@@ -99,7 +99,7 @@ namespace Sellerix.Protocol.Http.Server
                         {
                             // Logged as a warning so a required header that nothing validates
                             // shows up in the logs.
-                            logger.LogWarning("[{0}] '{1}' Header '{2}' with value '{3}', not checked'", operation.Code, operation.CodeName, requiredHeader, v);
+                            logger.LogWarning("[{0}] '{1}' Header '{2}' with value '{3}', not checked'", operation.Code, operation.CodeName, requiredHeader, value);
                         }
                         break;
                 }
@@ -172,8 +172,8 @@ namespace Sellerix.Protocol.Http.Server
             var response = ResponseInstance();
 
             // The enum is cast to short to fit SetResponse's code parameter.
-            var c = (short) httpErrorCode;
-            response.SetResponse(message, c, Logger, operationCode);
+            var code = (short) httpErrorCode;
+            response.SetResponse(message, code, Logger, operationCode);
 
             if (Logger.IsEnabled(LogLevel.Error))
             {
@@ -182,7 +182,7 @@ namespace Sellerix.Protocol.Http.Server
                     operationCode,
                     operationCode,
                     userId,
-                    c,
+                    code,
                     httpErrorCode,
                     message);
             }
